@@ -8,7 +8,7 @@ namespace Torvotor.Guitar
         protected override void Start()
         {
             base.Start();
-            if(FindObjectOfType<SoloModeGUIManager>().CurrentGuiState == SoloModeGUIManager.GUI_STATE.BLACK)
+            if(FindObjectOfType<SoloModeGUIManager>().CurrentGuiState == SoloModeGUIManager.GuiStates.FullScreen)
                 PlayAnimation();
         }
     }

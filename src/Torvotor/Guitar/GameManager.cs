@@ -194,6 +194,7 @@ namespace Torvotor.Guitar
             InitManagers();
             InitGuitar();
             DeviceChange.OnOrientationChange += DeviceChange_OnOrientationChange;
+            AdsManager.Instance.InterstitialClosed += OnInterstitialAdClosed;
             // The stored orientation comes from the current screen, and anything that is not
             // LandscapeLeft counts as LandscapeRight.
             if (Screen.orientation == ScreenOrientation.LandscapeLeft)
@@ -337,9 +338,7 @@ namespace Torvotor.Guitar
 
             if (showLoadingScreen)
             {
-                // This uses the field directly, so it throws unless the GuitarAudioManager
-                // property has already been read once.
-                guitarAudioManager.StopAllSounds();
+                GuitarAudioManager.StopAllSounds();
                 AdsManager.Instance.HideBanner();
                 LoadingScreen.Show();
                 this.GuitarAudioManager.PlayRandomJingle();

@@ -30,9 +30,9 @@ namespace Torvotor.Guitar
                 case PopUpStates.ShowAgain:
                     Settings.Instance.SetValue(Settings.SettingsValuesNames.RateUSPopUpStates, (int)PopUpStates.ShowAgain);
                     break;
-                // Rating opens the store page but does not store RateDone, so the saved state
-                // stays as it was.
+                // Rating opens the store page and stores RateDone, so the popup is not shown again.
                 case PopUpStates.RateDone:
+                    Settings.Instance.SetValue(Settings.SettingsValuesNames.RateUSPopUpStates, (int)PopUpStates.RateDone);
                     GameManager.Instance.OpenURL(GuitarModel.RateUsLink());
                     Analytics.CustomEvent("RateUs");
                     break;

@@ -63,7 +63,7 @@ namespace Torvotor.Guitar
         void OnEnable()
         {
             SoloModeCamera.OnCameraStartMoving += StartUpdateBassStripesPosition;
-            SoloModeCamera.OnCameraStopMoving -= StopCameraMoving;
+            SoloModeCamera.OnCameraStopMoving += StopCameraMoving;
         }
 
         void OnDisable()
