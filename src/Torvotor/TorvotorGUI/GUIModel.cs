@@ -1,0 +1,20 @@
+namespace Torvotor.TorvotorGUI
+{
+    public class GUIModel
+    {
+        public enum GuiActions
+        {
+            None,
+            ChangeUIMode,
+            ShowHideFretNumbers,
+            MoreApps,
+            AboutUs,
+            Settings,
+            ChangePlayMode,
+            Metronome,
+            Survey,
+            Promo,
+            AutoRotation
+        }
+    }
+}
