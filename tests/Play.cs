@@ -34,6 +34,12 @@ public static class Play
         Engine.Step();
     }
 
+    /// <summary>The GameManager's sound sources: effects (jingles), drums, guitar notes.</summary>
+    public static AudioSource[] Sounds()
+    {
+        return GameManager.Instance.GetComponentsInChildren<AudioSource>();
+    }
+
     public static void Escape()
     {
         Input.PressKey(KeyCode.Escape);

@@ -91,7 +91,11 @@ namespace UnityEngine
             if (obj == null) return;
             if (obj is GameObject g)
             {
-                foreach (GameObject d in Hierarchy(g).Reverse().ToList())
+                List<GameObject> all = Hierarchy(g).ToList();
+                // Every component hears OnDisable while the others are still there.
+                foreach (Behaviour b in all.SelectMany(d => d.components).OfType<Behaviour>().ToList())
+                    if (b.enabledState) { b.enabledState = false; Send(b, "OnDisable"); }
+                foreach (GameObject d in all)
                 {
                     foreach (Component c in d.components.ToList()) DestroyNow(c);
                     d.destroyed = true;
@@ -100,9 +104,9 @@ namespace UnityEngine
                 if (g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
                 return;
             }
-            var b = obj as Behaviour;
-            if (b != null && b.enabledState) { b.enabledState = false; Send(b, "OnDisable"); }
-            if (b != null && b.awoken) Send(b, "OnDestroy");
+            var behaviour = obj as Behaviour;
+            if (behaviour != null && behaviour.enabledState) { behaviour.enabledState = false; Send(behaviour, "OnDisable"); }
+            if (behaviour != null && behaviour.awoken) Send(behaviour, "OnDestroy");
             obj.destroyed = true;
             if (obj is Component comp) comp.gameObject.components.Remove(comp);
         }

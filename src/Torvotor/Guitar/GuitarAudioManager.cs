@@ -22,16 +22,6 @@ namespace Torvotor.Guitar
         private AudioSource drumSource;
         private AudioSource guitarSource;
 
-        public AudioSource DrumSource
-        {
-            get { return drumSource; }
-        }
-
-        public AudioSource GuitarSource
-        {
-            get { return guitarSource; }
-        }
-
         void Awake()
         {
             effectsSource = gameObject.AddComponent<AudioSource>();
