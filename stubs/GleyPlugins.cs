@@ -1,5 +1,5 @@
 // Plain stand-in for the ad service: it shows nothing, it keeps the banner's state, counts the
-// interstitials it would show and tells when one has closed.
+// interstitials it would show, tells when one has closed and remembers that ads were removed.
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -16,6 +16,9 @@ namespace GleyPlugins.Torvotor
         static AdsManager instance;
 
         public static AdsManager Instance { get { return instance ?? (instance = new AdsManager()); } }
+
+        // Like the service, it remembers on the device that ads were removed.
+        AdsManager() { AdsDisabled = PlayerPrefs.GetString("AdsDisabled") == "true"; }
 
         public bool AdsDisabled { get; private set; }
         public bool BannerShown { get; private set; }
@@ -40,6 +43,8 @@ namespace GleyPlugins.Torvotor
         {
             AdsDisabled = true;
             BannerShown = false;
+            PlayerPrefs.SetString("AdsDisabled", "true");
+            PlayerPrefs.Save();
         }
 
         /// <summary>A standard banner's height in main-camera units; 0 once ads are off.</summary>
