@@ -177,7 +177,8 @@ public static class Host
         Transform normal = Make("SoloModeNormalUI", gui.transform, 0, 0).transform;
         Make("SoloModeFullScreenUI", gui.transform, 0, 0, typeof(ScaleToCamera));
         GameObject small = Make("SmallGuitar", normal, 0, 4, typeof(BoxCollider2D), typeof(PressGesture), typeof(PanGesture), typeof(SoloModeSmallGuitarPanel));
-        small.GetComponent<BoxCollider2D>().size = new Vector2(6, 1);
+        // The small guitar is the background scaled down to soloModeSmallGuitarHeight.
+        small.GetComponent<BoxCollider2D>().size = new Vector2(SoloModeCamera.backgroundWidth / SoloModeCamera.backgroundHeight, 1);
         Make("Shade", small.transform, 0, 0, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().sprite = new Sprite(Vector2.one);
         PlayDrumSoloMode drums = Button<PlayDrumSoloMode>("PlayDrums", normal, -5, 4);
         Make("Off", drums.transform, 0, 0);
