@@ -1,6 +1,6 @@
 // Small working replacement for the TouchScript input library: input sources read the pointer
-// from Input each frame, a touch hits the topmost enabled BoxCollider2D under it, and that
-// object's gestures hear the touch begin, move and end.
+// from Input each frame, a touch hits the topmost enabled BoxCollider2D under it (nearest the
+// camera, the newest among equals), and that object's gestures hear the touch begin, move and end.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -59,7 +59,7 @@ namespace TouchScript.InputSources
             Vector3 point = camera.ScreenToWorldPoint(position);
             BoxCollider2D hit = FindObjectsOfType<BoxCollider2D>()
                 .Where(c => c.isActiveAndEnabled && point.x >= c.bounds.min.x && point.x <= c.bounds.max.x && point.y >= c.bounds.min.y && point.y <= c.bounds.max.y)
-                .OrderBy(c => c.transform.position.z).FirstOrDefault();
+                .Reverse().OrderBy(c => c.transform.position.z).FirstOrDefault();
             if (hit == null) return;
             touch = new TouchPoint { Point = point, Position = position, PreviousPosition = position, began = Time.time, target = hit.gameObject };
             foreach (Gesture g in Gestures()) g.TouchBegan(touch);
