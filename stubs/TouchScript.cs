@@ -122,7 +122,7 @@ namespace TouchScript.Gestures
 
     public class LongPressGesture : Gesture
     {
-        public float TimeToPress = 0.5f;
+        const float TimeToPress = 0.5f;
         public event EventHandler<EventArgs> LongPressed;
         bool fired;
 

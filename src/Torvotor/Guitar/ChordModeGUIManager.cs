@@ -13,7 +13,6 @@ namespace Torvotor.Guitar
         private void Start()
         {
             GameManager.Instance.GuitarAudioManager.LoadGuitarSoundsPackage(GuitarAudioManager.GuitarSoundsPackage.LIGHT);
-            MetronomeManagerScript.Instance.settings.chordMode = true;
             if (!GameManager.Instance.Settings.GetBoolValue(Settings.SettingsValuesNames.SoloModeInfo))
             {
                 Instantiate(Resources.Load<InfoPopup>(INFO_POPUP_PATH));
