@@ -129,10 +129,13 @@ public static class Host
         });
     }
 
-    /// <summary>The guitar: its strings from startX to endX, the three bass ones striped.</summary>
+    /// <summary>The guitar: its strings from startX to endX, the three bass ones striped, under a
+    /// collider that takes touches on them.</summary>
     static GuitarModel Guitar(float startX, float endX)
     {
-        GuitarModel guitar = Make("Guitar", null, 0, 0, typeof(GuitarModel)).GetComponent<GuitarModel>();
+        GuitarModel guitar = Make("Guitar", null, 0, 0, typeof(GuitarModel), typeof(BoxCollider2D),
+            typeof(PressGesture), typeof(PanGesture), typeof(LongPressGesture), typeof(ReleaseGesture)).GetComponent<GuitarModel>();
+        guitar.GetComponent<BoxCollider2D>().size = new Vector2(endX - startX, 6);
         guitar.stringEffect = Resources.Load<StringEffect>("StringEffect");
         for (int i = 0; i < 6; i++)
         {

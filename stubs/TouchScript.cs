@@ -125,15 +125,19 @@ namespace TouchScript.Gestures
         const float TimeToPress = 0.5f;
         public event EventHandler<EventArgs> LongPressed;
         bool fired;
+        Vector2 start;
 
         internal override void TouchBegan(TouchPoint touch)
         {
             base.TouchBegan(touch);
             fired = false;
+            start = touch.Position;
         }
 
         internal override void TouchUpdated(TouchPoint touch, bool moved)
         {
+            // A touch that drifts half a centimetre before the hold is over is no long press.
+            fired |= Mathf.Max(Mathf.Abs(touch.Position.x - start.x), Mathf.Abs(touch.Position.y - start.y)) > Screen.dpi * 0.5f / 2.54f;
             if (fired || Time.time - touch.began < TimeToPress) return;
             fired = true;
             Raise(LongPressed);

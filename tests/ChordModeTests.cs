@@ -7,11 +7,6 @@ using Xunit;
 
 public class ChordModeTests
 {
-    static string[] Notes()
-    {
-        return Play.Sounds()[2].played.Select(clip => clip.name).ToArray();
-    }
-
     static bool MetronomeCollidersOn()
     {
         return Metronome.Instance.GetComponentsInChildren<BoxCollider2D>().All(c => c.enabled);
@@ -27,15 +22,15 @@ public class ChordModeTests
         Play.Tap(Play.Find<UIStrummingMenuButton>("StrummingMenuButton"));
 
         Play.Tap(Play.Find<UIStrummingButton>("Up"), 0.5f);
-        Assert.Equal(new[] { "LIGHT 5_0", "LIGHT 4_1", "LIGHT 3_0", "LIGHT 2_2", "LIGHT 1_3" }, Notes());
+        Assert.Equal(new[] { "LIGHT 5_0", "LIGHT 4_1", "LIGHT 3_0", "LIGHT 2_2", "LIGHT 1_3" }, Play.Notes());
 
         Play.Tap(Play.Find<UIStrummingButton>("Down"), 0.07f);
         Engine.Run(1);
-        Assert.Equal(new[] { "LIGHT 1_3" }, Notes().Skip(5));
+        Assert.Equal(new[] { "LIGHT 1_3" }, Play.Notes().Skip(5));
 
         Camera.main.GetComponent<StrummingController>().ButtonClick("Nope");
         Engine.Run(1);
-        Assert.Equal(6, Notes().Length);
+        Assert.Equal(6, Play.Notes().Length);
     }
 
     [Fact]

@@ -34,10 +34,23 @@ public static class Play
         Engine.Step();
     }
 
+    /// <summary>Puts the finger down (or moves it) or lifts it at a world point, for a frame.</summary>
+    public static void Touch(bool down, Vector3 world)
+    {
+        Input.SetPointer(down, Camera.main.WorldToScreenPoint(world));
+        Engine.Step();
+    }
+
     /// <summary>The GameManager's sound sources: effects (jingles), drums, guitar notes.</summary>
     public static AudioSource[] Sounds()
     {
         return GameManager.Instance.GetComponentsInChildren<AudioSource>();
+    }
+
+    /// <summary>The guitar notes played so far, by clip name.</summary>
+    public static string[] Notes()
+    {
+        return Sounds()[2].played.Select(clip => clip.name).ToArray();
     }
 
     public static void Escape()
