@@ -51,7 +51,14 @@ public class PaymentTests
     public void AProductPaidBeforeIsRestoredAtLaunchAndOnRequest()
     {
         Host.Start(true, () => Store.MarkPaid(StoreId));
+        Engine.Run(1);
         Assert.True(Settings.Instance.GetBoolValue(Names.NoAds));
+        Assert.False(AdsManager.Instance.BannerShown);
+        Assert.Equal(0, AdsManager.Instance.InterstitialsShown);
+        Host.Start();
+        Engine.Run(1);
+        Assert.False(AdsManager.Instance.BannerShown);
+        Assert.Equal(0, AdsManager.Instance.InterstitialsShown);
 
         Play.Launch();
         Store.MarkPaid(StoreId);

@@ -70,7 +70,10 @@ public class Payment
 		{
 			// Nothing turns ads back on here; a missing purchase leaves the stored flag unchanged.
 			if(purchaseManager.GetIsProductBought(DISABLE_ADS_ID))
+			{
+				AdsManager.Instance.DisableAds();
 				IsDisableAds = true;
+			}
 		}
     }
 
