@@ -144,8 +144,19 @@ public class StringSoundTests
         Engine.Run(0.5f);
         Assert.False(info.gameObject.activeSelf);
 
+        // Closed while it shows, the readout hides and shows afresh on the next change.
+        slider.value = 4;
+        Play.Escape();
+        SettingsPanel.Instance.ShowHide();
+        Assert.False(info.gameObject.activeSelf);
+        slider.value = 5;
+        Engine.Step();
+        Assert.Equal("+5 dB", info.text);
+        Engine.Run(1);
+        Assert.False(info.gameObject.activeSelf);
+
         Host.Start();
         Engine.Step();
-        Assert.Equal(-2, Mixer(Parameter.MasterVolume));
+        Assert.Equal(5, Mixer(Parameter.MasterVolume));
     }
 }

@@ -96,6 +96,10 @@ namespace Torvotor.Guitar
         {
             // This removes every listener on the slider, including any that other scripts added.
             slider.onValueChanged.RemoveAllListeners();
+            // The readout's coroutine stops with the panel, so the readout is hidden and the flag
+            // reset to let the next change show it again.
+            infoShowing = false;
+            infoText.gameObject.SetActive(false);
         }
 
         public float GetSliderValue()
