@@ -60,6 +60,7 @@ namespace Torvotor.Guitar
 
         private AudioManager audioManager;
         private float outVolume, volumeVelocity;
+        private Coroutine suppressRoutine; // The running suppress delay or fade step
 
         private float volumeSmoothTime = 0.2f;
         private float pullShakeDirection = 1;
@@ -204,21 +205,19 @@ namespace Torvotor.Guitar
                 {
                     // Removed first so the handler is never added twice.
                     ChordsModeController.OnPlayString -= PlaySuppressedString;
-                    // StopCoroutine with a fresh enumerator does not match the running coroutine,
-                    // so these calls do not cancel a fade already in progress.
-                    StopCoroutine(SuppressDelay(0.1f));
-                    StopCoroutine(SuppressCoroutine());
+                    // The delay or fade already running is stopped through its handle, so no two
+                    // fades run side by side.
+                    if (suppressRoutine != null) StopCoroutine(suppressRoutine);
                     audioManager.AudioMixerSetParameter(volumeParameter, 0);
-                    StartCoroutine(SuppressDelay(0.1f));
+                    suppressRoutine = StartCoroutine(SuppressDelay(0.1f));
                     ChordsModeController.OnPlayString += PlaySuppressedString;
                 }
             }
             else if (isSuppress)
             {
-                StopCoroutine(SuppressDelay(0.1f));
-                StopCoroutine(SuppressCoroutine());
+                if (suppressRoutine != null) StopCoroutine(suppressRoutine);
                 audioManager.AudioMixerSetParameter(volumeParameter, 0);
-                StartCoroutine(SuppressDelay(0.1f));
+                suppressRoutine = StartCoroutine(SuppressDelay(0.1f));
             }
         }
 
@@ -239,7 +238,7 @@ namespace Torvotor.Guitar
         private IEnumerator SuppressDelay(float delay)
         {
             yield return new WaitForSeconds(delay);
-            StartCoroutine(SuppressCoroutine());
+            suppressRoutine = StartCoroutine(SuppressCoroutine());
         }
 
         private IEnumerator SuppressCoroutine()
@@ -251,7 +250,7 @@ namespace Torvotor.Guitar
             if (outVolume > -75f)
             {
                 audioManager.AudioMixerSetParameter(volumeParameter, Mathf.SmoothDamp(outVolume, -80f, ref volumeVelocity, volumeSmoothTime));
-                StartCoroutine(SuppressCoroutine());
+                suppressRoutine = StartCoroutine(SuppressCoroutine());
             }
         }
 
