@@ -138,9 +138,8 @@ namespace Torvotor.Guitar
         
         public bool GetBoolValue(SettingsValuesNames settingsValueName)
         {
-            // Unlike the numeric getters this does not check the length, so a short saved array
-            // throws here rather than resetting.
-            if (values == null)
+            // A short saved array is replaced by defaults, as in the numeric getters.
+            if (values == null || values.Length < settingsPositionsCount)
             {
                 ResetSettings();
             }
@@ -152,7 +151,7 @@ namespace Torvotor.Guitar
 
         public string GetStringValue(SettingsValuesNames settingsValueName)
         {
-            if (values == null)
+            if (values == null || values.Length < settingsPositionsCount)
             {
                 ResetSettings();
             }
@@ -163,7 +162,7 @@ namespace Torvotor.Guitar
             catch (Exception)
             {
                 ResetSettings();
-                // Returns null after the reset even though a default now exists.
+                // Only an index outside SettingsValuesNames gets here, and it has no default.
                 return null;
             }
         }
