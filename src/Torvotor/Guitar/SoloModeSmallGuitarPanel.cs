@@ -49,6 +49,8 @@ namespace Torvotor.Guitar
             shadeSizeX = shade.GetComponent<SpriteRenderer>().bounds.size.x;
             // Sizes the shade to the view's share of the background, scaled to the miniature.
             shade.localScale = new Vector3(guitarModel.soloModeSmallGuitarHeight / shadeSizeX * Camera.main.aspect * cameraHeight / SoloModeCamera.backgroundHeight, shade.localScale.y, shade.localScale.z);
+            // The clamp in MoveShade needs the rescaled width.
+            shadeSizeX = shade.GetComponent<SpriteRenderer>().bounds.size.x;
         }
 
         void OnEnable()
