@@ -174,11 +174,11 @@ namespace Torvotor.Guitar
         {
             isAplicationQuit = false;
 
-            // A second copy destroys itself, but the rest of Awake still runs on it, so the init
-            // steps repeat before it is gone.
+            // A second copy destroys itself and skips the init steps.
             if (instance != null && instance != this)
             {
                 Destroy(gameObject);
+                return;
             }
             else
             {
