@@ -52,10 +52,10 @@ namespace Torvotor.Guitar
                 isChecked = true;
                 if (currentState == PopUpStates.NotShowed || currentState == PopUpStates.ShowAgain)
                 {
-                    int laungchSeconds = GameManager.Instance.Settings.GetIntValue(Settings.SettingsValuesNames.LaunchCounter);
+                    int launchCounter = GameManager.Instance.Settings.GetIntValue(Settings.SettingsValuesNames.LaunchCounter);
                     // Shown on the 2nd launch and every launch count divisible by 5, so 0, 2, 5,
                     // 10, 15 and so on; the counter itself is kept elsewhere.
-                    if (laungchSeconds == 2 || laungchSeconds % 5 == 0)
+                    if (launchCounter == 2 || launchCounter % 5 == 0)
                     {
                         Show();
                         return true;
