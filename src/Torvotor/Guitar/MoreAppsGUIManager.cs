@@ -25,8 +25,6 @@ namespace Torvotor.Guitar
         
 
 
-        static Dictionary<string, int> hi;
-
 #endregion
 #region unity_methods
 
