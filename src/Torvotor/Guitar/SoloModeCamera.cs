@@ -221,7 +221,7 @@ namespace Torvotor.Guitar
                 totalHeightMainCameraUnits = GleyPlugins.Torvotor.AdsManager.Instance.GetTotalBannerHeightMainCameraUnits();
             }
 
-            switch ((SoloModeGUIManager.GuiStates)SoloModeGUIManager.CurrentGuiState)
+            switch (SoloModeGUIManager.CurrentGuiState)
             {
                 case SoloModeGUIManager.GuiStates.FullScreen:
                     // Full screen: the background plus the banner fill the height.
