@@ -33,22 +33,22 @@ namespace Torvotor.Guitar
                 switch (id)
                 {
                     case 0:
-                        volumeParameter = Torvotor.Audio.AudioManager.AudioMixerParameters.String0Volume;
+                        volumeParameter = AudioManager.AudioMixerParameters.String0Volume;
                         break;
                     case 1:
-                        volumeParameter = Torvotor.Audio.AudioManager.AudioMixerParameters.String1Volume;
+                        volumeParameter = AudioManager.AudioMixerParameters.String1Volume;
                         break;
                     case 2:
-                        volumeParameter = Torvotor.Audio.AudioManager.AudioMixerParameters.String2Volume;
+                        volumeParameter = AudioManager.AudioMixerParameters.String2Volume;
                         break;
                     case 3:
-                        volumeParameter = Torvotor.Audio.AudioManager.AudioMixerParameters.String3Volume;
+                        volumeParameter = AudioManager.AudioMixerParameters.String3Volume;
                         break;
                     case 4:
-                        volumeParameter = Torvotor.Audio.AudioManager.AudioMixerParameters.String4Volume;
+                        volumeParameter = AudioManager.AudioMixerParameters.String4Volume;
                         break;
                     case 5:
-                        volumeParameter = Torvotor.Audio.AudioManager.AudioMixerParameters.String5Volume;
+                        volumeParameter = AudioManager.AudioMixerParameters.String5Volume;
                         break;
                     default:
                         break;
