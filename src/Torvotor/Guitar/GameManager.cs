@@ -28,7 +28,7 @@ namespace Torvotor.Guitar
         /// This is set on destroy so Instance does not spawn a new manager while the application is
         /// shutting down.
         /// </summary>
-        static bool isAplicationQuit = false;
+        static bool isApplicationQuit = false;
         Scenes currentScene = Scenes.SplashScreenScene;
 
         private Payment paymentController;
@@ -47,7 +47,7 @@ namespace Torvotor.Guitar
         {
             // A duplicate destroyed in Awake also sets this flag; Awake of the next instance sets
             // it back to false.
-            isAplicationQuit = true;
+            isApplicationQuit = true;
         }
 
         public static GameManager Instance
@@ -56,7 +56,7 @@ namespace Torvotor.Guitar
             {
                 // Lazily creates the manager from the "GameManager" prefab in Resources the first
                 // time any script asks for it.
-                if (instance == null && !isAplicationQuit)
+                if (instance == null && !isApplicationQuit)
                 {
                     instance = Instantiate(Resources.Load<GameManager>(PREFAB_PATH));
                     if (instance == null)
@@ -172,7 +172,7 @@ namespace Torvotor.Guitar
         #region MonoBehaviourFunctions
         private void Awake()
         {
-            isAplicationQuit = false;
+            isApplicationQuit = false;
 
             // A second copy destroys itself and skips the init steps.
             if (instance != null && instance != this)
